@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class BackWebCamera : MonoBehaviour 
+{
+    public Camera cam;
+
+	private WebCamTexture _back;
+
+	void Awake () 
+	{
+		_back = new WebCamTexture ();
+		GetComponent<Renderer> ().material.mainTexture = _back;
+		_back.Play ();
+
+		Resize();
+	}
+
+    /// <summary>
+    /// Scales the quad so its width fills the perspective view at its depth and its height keeps
+    /// the camera aspect.
+    /// </summary>
+    void Resize()
+    {
+        GameObject go = gameObject;
+
+        float d = go.transform.localPosition.z;
+        float phi = cam.fieldOfView;
+        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi / 2) * 2 * d;
+
+        Vector3 ls = go.transform.localScale;
+
+        // K is the camera image's width over height; ls.y = width / K keeps the picture
+        // undistorted.
+        float K = (float) _back.width / (float) _back.height;
+        float S = (float) Screen.width / (float) Screen.height;
+        ls.x = width;
+        ls.y = width / K;
+        go.transform.localScale = ls;
+
+        Debug.Log(d + " " + phi + " " + width + " " + S + " " + (1 / K));
+
+    }
+
+	/// <summary>
+	/// Clears the material reference before stopping and destroying the texture, so the renderer
+	/// never holds a destroyed texture.
+	/// </summary>
+	void OnDestroy () 
+	{
+		GetComponent<Renderer> ().material.mainTexture = null;
+		_back.Stop ();
+		Destroy ( _back );
+	}
+}

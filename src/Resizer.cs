@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class Resizer : MonoBehaviour 
+{
+    public Camera cam;
+    public GameObject plane;
+
+    private void Start()
+    {
+        float d = plane.transform.localPosition.z;
+        float phi = cam.fieldOfView;
+        // Visible width at distance d for a vertical field of view phi: 2·d·tan(phi/2); e.g. d=10,
+        // phi=60 gives about 11.55.
+        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi/2) * 2 * d;
+        Debug.Log(d + " " + phi + " " + width);
+    }
+    private void Update() 
+    {
+        
+    }
+}
