@@ -24,8 +24,8 @@ public class Maximum {
     }
 
     public void Put(float v) {
-        // If the value being overwritten is the current maximum, the whole window is rescanned.
-        // Otherwise the maximum can only grow.
+        // The new value always replaces the oldest one. If that one was the current maximum, the
+        // whole window is rescanned; otherwise the maximum can only grow.
         if (accumulator[ind] == maximum) {
             accumulator[ind] = v;
             maximum = accumulator[0];
@@ -36,6 +36,7 @@ public class Maximum {
             }
         }
         else {
+            accumulator[ind] = v;
             if (v > maximum) {
                 maximum = v;
             }
