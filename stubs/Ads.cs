@@ -16,8 +16,8 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized { get; internal set; }
-        public static bool testMode { get; private set; }
-        public static string gameId { get; private set; }
+        internal static bool testMode;
+        internal static string gameId;
 
         public static void Initialize(string appId, bool enableTestMode)
         {

@@ -10,9 +10,9 @@ namespace UnityEngine
     {
         internal Vector3 force;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
-        public Vector3 velocity;
+        internal bool useGravity = true;
+        internal float mass = 1;
+        internal Vector3 velocity;
 
         /// <summary>A force over the next physics step.</summary>
         public void AddForce(Vector3 force) { this.force += force; }
@@ -33,13 +33,12 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
+        internal float distance;
     }
 
     public static class Physics
     {
-        public static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+        internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         /// <summary>The nearest collider along the ray; one that holds the origin is not hit.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
@@ -54,7 +53,7 @@ namespace UnityEngine
                 if (oc.magnitude <= r || along < 0 || d2 > r * r) continue;
                 float at = along - Mathf.Pow(r * r - d2, 0.5f);
                 if (at > hitInfo.distance) continue;
-                hitInfo = new RaycastHit { collider = c, point = origin + direction * at, distance = at };
+                hitInfo = new RaycastHit { collider = c, distance = at };
             }
             return hitInfo.collider != null;
         }

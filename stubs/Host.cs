@@ -85,7 +85,7 @@ namespace UnityEngine
         }
 
         /// <summary>Marks an object and its children as an asset: outside the scene, no messages.</summary>
-        public static T Prefab<T>(T go) where T : GameObject
+        public static GameObject Prefab(GameObject go)
         {
             foreach (Transform t in Tree(go.transform)) { t.gameObject.inScene = false; objects.Remove(t.gameObject); }
             return go;
