@@ -87,12 +87,13 @@ public static class Program
         Host.SetMotion(s[0], s[1]);
     }
 
-    /// <summary>Calls a public method on a component of the named object, as a UI button does.</summary>
+    /// <summary>Calls a public method on a component of the named object, as a UI button does; a
+    /// component whose own class declares the method comes first (Health's Die before Player's).</summary>
     static void Press(string objectName, string method, string arg)
     {
         GameObject g = Host.Find(objectName);
         if (g == null) throw new ArgumentException("no object " + objectName);
-        foreach (Component c in g.components)
+        foreach (Component c in g.components.OrderBy(c => !c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Any(x => x.Name == method)))
         {
             MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null) continue;
@@ -108,7 +109,8 @@ public static class Program
         o.WriteLine("scene " + Scenes.names[Application.loadedLevel] + " at " + (Host.time).ToString("F2", CultureInfo.InvariantCulture) + " s");
         foreach (GameObject g in Host.objects.Where(x => x.activeInHierarchy))
         {
-            o.WriteLine("  " + g.name + " " + g.transform.position + " rot " + g.transform.rotation.eulerAngles);
+            RectTransform rect = g.transform as RectTransform;
+            o.WriteLine("  " + g.name + " " + g.transform.position + " rot " + g.transform.rotation.eulerAngles + (rect != null ? " anchor " + rect.anchorMin : ""));
             foreach (Text t in g.components.OfType<Text>()) o.WriteLine("    text \"" + t.text + "\"");
             foreach (Slider s in g.components.OfType<Slider>()) o.WriteLine("    slider " + s.value.ToString("F3", CultureInfo.InvariantCulture));
             foreach (Image i in g.components.OfType<Image>())

@@ -380,8 +380,7 @@ namespace UnityEngine
             Transform t = copy.transform;
             t.SetParent(parent);
             if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
-            else if (parent != null) { t.localPosition = source.transform.localPosition; t.localRotation = source.transform.localRotation; }
-            else { t.localPosition = source.transform.position; t.localRotation = source.transform.rotation; }
+            else { t.localPosition = source.transform.localPosition; t.localRotation = source.transform.localRotation; }
             Activated(copy);
             return (T)map[original];
         }
