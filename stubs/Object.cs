@@ -85,7 +85,7 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == active) return;
-            List<MonoBehaviour> wasOn = Host.Behaviours(this).Where(b => b.awoken && b.gameObject.activeInHierarchy).ToList();
+            List<MonoBehaviour> wasOn = Host.Behaviours(this).Where(b => b.awoken && b.enabled && b.gameObject.activeInHierarchy).ToList();
             active = value;
             if (value) Host.Activated(this);
             else foreach (MonoBehaviour b in wasOn) Host.Send(b, "OnDisable");
