@@ -30,7 +30,7 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            if (options != null && options.resultCallback != null) options.resultCallback(isInitialized ? ShowResult.Finished : ShowResult.Failed);
+            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
         }
     }
 }

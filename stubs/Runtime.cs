@@ -29,7 +29,7 @@ namespace UnityEngine
 
     public struct Touch { }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
