@@ -38,6 +38,8 @@ public static class Program
             if (Host.quit) break;
             try { Execute(line); }
             catch (ArgumentException e) { Console.WriteLine(e.Message); }
+            catch (IndexOutOfRangeException) { Console.WriteLine("missing value: " + line); }
+            catch (Exception e) when (e is IOException || e is FormatException) { Console.WriteLine(e.Message); }
         }
         PlayerPrefs.Save();
         Console.WriteLine(Host.quit ? "quit" : "stopped");
@@ -63,8 +65,8 @@ public static class Program
         switch (w[0])
         {
             case "wait": Host.Run(Number(w[1])); break;
-            case "tap": Host.Tap(); Host.Frame(); break;
-            case "key": Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Host.Frame(); break;
+            case "tap": Host.Tap(); InputFrames(); break;
+            case "key": Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); InputFrames(); break;
             case "press": Press(w[1], w[2], w.Length > 3 ? w[3] : null); break;
             case "gyro": Host.SetAttitude(Quaternion.Euler(Number(w[1]), Number(w[2]), Number(w[3]))); break;
             case "accel":
@@ -77,6 +79,12 @@ public static class Program
             case "show": Show(Console.Out); break;
             default: throw new ArgumentException("unknown command: " + line);
         }
+    }
+
+    /// <summary>Frames until a physics step has seen the input, so FixedUpdate readers get it too.</summary>
+    static void InputFrames()
+    {
+        do Host.Frame(); while (Host.inputHeld && !Host.quit);
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -28,7 +28,8 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static bool building, inputHeld;
+        static bool building;
+        internal static bool inputHeld;
         internal static bool inFixedStep;
         internal static double time, fixedTime;
         internal static int frameCount, loadedLevel = -1, pendingScene = -1;

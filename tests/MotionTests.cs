@@ -72,7 +72,7 @@ public class MotionTests
         Assert.All(lines, l => Assert.Equal(19, l.Split(' ').Length));
         Assert.StartsWith("Written to /storage/emulated/0/download/file.txt", Play.Get<Text>("LogLabel").text);
 
-        Play.Run("key Escape", "wait 0.1");
+        Play.Run("key Escape");
         Assert.True(Host.quit);
     }
 
