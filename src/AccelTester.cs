@@ -62,9 +62,9 @@ public class AccelTester : MonoBehaviour {
         transform.Rotate(90, 0, 0, Space.Self);
         toRotate.transform.rotation = transform.rotation;
         if (measure) {
-            // Stop is reached one tick after the last slot is filled, so every slot from 0 to
-            // numPoints-1 is written.
-            if (ind >= numPoints) {
+            // Stop is reached one tick after the last slot is filled, so every slot of the arrays
+            // sized at Run is written, even if numPoints changed since.
+            if (ind >= array1.Length) {
                 Stop();
             }
             else {

@@ -30,18 +30,18 @@ public class BGFitter : MonoBehaviour
         float imgAspect = back.transform.localScale.x / back.transform.localScale.y;
         float desieredSize = 1;
         // Chooses the size that fills the screen without showing edges: wider images fit their
-        // width, taller ones their height.
+        // height, taller ones their width.
         if (imgAspect > camAspect)
         {
-            float w = back.transform.localScale.x;
-            desieredSize = w / 2;
+            float h = back.transform.localScale.y;
+            desieredSize = h / 2;
         }
         else
         {
-            float h = back.transform.localScale.y;
-            // orthographicSize is half the view height; e.g. h=10 and aspect 0.5 gives 10 /
+            float w = back.transform.localScale.x;
+            // orthographicSize is half the view height; e.g. w=10 and aspect 0.5 gives 10 /
             // (2·0.5) = 10.
-            desieredSize = h / (2 * camAspect);
+            desieredSize = w / (2 * camAspect);
         }
 
         cam.orthographicSize = desieredSize;

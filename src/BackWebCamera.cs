@@ -25,14 +25,15 @@ public class BackWebCamera : MonoBehaviour
 
         float d = go.transform.localPosition.z;
         float phi = cam.fieldOfView;
-        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi / 2) * 2 * d;
+        float S = (float) Screen.width / (float) Screen.height;
+        // The field of view is vertical, so the view height times the screen aspect is the width.
+        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi / 2) * 2 * d * S;
 
         Vector3 ls = go.transform.localScale;
 
         // K is the camera image's width over height; ls.y = width / K keeps the picture
         // undistorted.
         float K = (float) _back.width / (float) _back.height;
-        float S = (float) Screen.width / (float) Screen.height;
         ls.x = width;
         ls.y = width / K;
         go.transform.localScale = ls;

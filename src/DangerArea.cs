@@ -30,6 +30,11 @@ public class DangerArea : MonoBehaviour
     Health.onNewHealthStarted += OnNewHealthStarted;
   }
 
+  void OnDestroy()
+  {
+    Health.onNewHealthStarted -= OnNewHealthStarted;
+  }
+
   // Use this for initialization
   void Start ()
   {

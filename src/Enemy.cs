@@ -36,7 +36,7 @@ public class Enemy : Player
     Vector3 v = Random.insideUnitCircle;
     v.Normalize();
     // First wander point lies on the current zone edge; FindTargetPoint soon pulls it inward.
-    targetPoint = Map.Instance().dangerCircle.radius * v;
+    targetPoint = Map.Instance().dangerCircle.radius * new Vector3(v.x, 0, v.y);
     // Staggered delays spread the first searches over separate frames; each search then
     // reschedules itself.
     Invoke("FindTargetPoint", 0.5f);

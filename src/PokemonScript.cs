@@ -30,12 +30,13 @@ public class PokemonScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only a PokeballScript collider counts as a catch.
+    /// Only a PokeballScript collider counts as a catch, and only once: the explosion is shown
+    /// from the catch until the creature is destroyed.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
         // если покемона собрали
-        if (other.gameObject.GetComponent<PokeballScript>()) {
+        if (other.gameObject.GetComponent<PokeballScript>() && !explosion.activeSelf) {
             // уменьшили число показанных покемонов
             pokemonsGenerator.showingCount -= 1;
             // иконка покемона в UI

@@ -9,9 +9,9 @@ public class Resizer : MonoBehaviour
     {
         float d = plane.transform.localPosition.z;
         float phi = cam.fieldOfView;
-        // Visible width at distance d for a vertical field of view phi: 2·d·tan(phi/2); e.g. d=10,
-        // phi=60 gives about 11.55.
-        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi/2) * 2 * d;
+        // Visible width at distance d for a vertical field of view phi: 2·d·tan(phi/2) times the
+        // screen aspect; e.g. d=10, phi=60 on a 1080 x 1920 screen gives about 6.5.
+        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi/2) * 2 * d * Screen.width / Screen.height;
         Debug.Log(d + " " + phi + " " + width);
     }
     private void Update() 

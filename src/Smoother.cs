@@ -22,16 +22,16 @@ public class Smoother {
         buffer = new float[m];
         indF = 0;
         indL = (indF + 1) % n;
-        indGet = -1;
+        indGet = m - 1;
         indPut = m - 1;
         smoothedValue = 0.0f;
     }
 
     public void Put(float v) {
+        // The oldest value, in the slot about to be overwritten, leaves the mean before the new one
+        // enters. The mean is updated incrementally, so float rounding can add up over long runs.
+        smoothedValue -= accumulator[indF] / accumulator.Length;
         accumulator[indF] = v;
-        // indL points to the slot written next time. The mean is updated incrementally, so float
-        // rounding can add up over long runs.
-        smoothedValue -= accumulator[indL] / accumulator.Length;
         smoothedValue += accumulator[indF] / accumulator.Length;
         indF = (indF + 1) % accumulator.Length;
         indL = (indF + 1) % accumulator.Length;

@@ -24,15 +24,15 @@ public class SmootherVector3 {
         buffer = new Vector3[m];
         indF = 0;
         indL = (indF + 1) % n;
-        indGet = -1;
+        indGet = m - 1;
         indPut = m - 1;
         smoothedValue = Vector3.zero;
     }
 
     public void Put(Vector3 v) {
-        accumulator[indF] = v;
         // Incremental running mean, updated as in Smoother.
-        smoothedValue -= accumulator[indL] / accumulator.Length;
+        smoothedValue -= accumulator[indF] / accumulator.Length;
+        accumulator[indF] = v;
         smoothedValue += accumulator[indF] / accumulator.Length;
         indF = (indF + 1) % accumulator.Length;
         indL = (indF + 1) % accumulator.Length;

@@ -317,7 +317,8 @@ public class StepDetector
         {
             res = ChekPattern(pattern);
         }
-        if (res != 0)
+        // A match, or a full pattern that matches neither direction, starts a new sequence.
+        if (res != 0 || ind == 4)
         {
             ind = 0;
             for (int i = 0; i < 2; i++)
@@ -336,7 +337,7 @@ public class StepDetector
     private int ChekPattern(int[,] pattern)
     {
         // p1 scores a y cycle of +,0,-,0 with z going -, then + (result 1). p2 scores z going +,
-        // then - (result -1). Example: an exact p1 match gives 1+1+1+1 = 4, which is more than 2.
+        // then - (result -1). Either needs more than 2: an exact p1 match gives 1+1+1+1 = 4.
         int[,] p1 = {
             {  1,  0, -1,  0 },
             {  0, -1,  0,  1 }
@@ -365,7 +366,7 @@ public class StepDetector
                 res += p2[i, j] * pattern[i, j];
             }
         }
-        if (res >= 2)
+        if (res > 2)
         {
             return -1;
         }

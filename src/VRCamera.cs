@@ -38,14 +38,17 @@ public class VRCamera : MonoBehaviour
         forward.y = 0;
         forward.Normalize();
 
-        toRotate.transform.Translate(averageVelocity * forward, Space.World);
+        // averageVelocity is the step a frame at 60 frames a second; scaled by the frame time, the
+        // distance walked is the same at any frame rate.
+        toRotate.transform.Translate(averageVelocity * 60f * Time.deltaTime * forward, Space.World);
     }
 
     void FixedUpdate()
     {
+        // rotX is the mean pitch rate of the last 20 samples: the oldest leaves before the new
+        // one enters.
+        rotX -= buffer[indF] / buffer.Length;
         buffer[indF] = Mathf.Abs(Input.gyro.rotationRate.x);
-        rotX -= buffer[indL] / buffer.Length;
-        // rotX adds each pitch-rate sample divided by 20 and subtracts a buffered one.
         rotX += buffer[indF] / buffer.Length;
 
         indF = (indF + 1) % buffer.Length;

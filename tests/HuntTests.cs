@@ -155,13 +155,13 @@ public class HuntTests
     {
         Play.Start("hunt");
         Transform quad = Play.Find("BackWebCamera").transform;
-        Assert.Equal(57.735f, quad.localScale.x, 2);
-        Assert.Equal(57.735f * 720 / 1280, quad.localScale.y, 2);
+        Assert.Equal(57.735f * 1080 / 1920, quad.localScale.x, 2);
+        Assert.Equal(57.735f * 1080 / 1920 * 720 / 1280, quad.localScale.y, 2);
         Material material = quad.GetComponent<Renderer>().material;
         WebCamTexture picture = (WebCamTexture)material.mainTexture;
         Assert.True(picture.isPlaying);
         Play.Run("wait 0.1");
-        Assert.Contains("50 60 57.735027", Play.logs);
+        Assert.Contains("50 60 32.475952", Play.logs);
 
         Play.Run("press UI Restart", "wait 0.1");
         Assert.Null(material.mainTexture);
@@ -175,8 +175,14 @@ public class HuntTests
         Play.Start("loading");
         Camera cam = Play.Get<Camera>("BGCamera");
         Play.Run("wait 0.1");
-        Assert.Equal(8, cam.orthographicSize);
+        Assert.Equal(4.5f, cam.orthographicSize);
         Assert.Equal(2, Application.loadedLevel);
         Assert.NotNull(Play.Find("DangerArea"));
+
+        Play.Start("loading");
+        cam = Play.Get<Camera>("BGCamera");
+        Play.Find("Background").transform.localScale = new Vector3(4, 16, 1);
+        Play.Run("wait 0.02");
+        Assert.Equal(4 / (2 * 1080 / 1920f), cam.orthographicSize, 3);
     }
 }

@@ -81,7 +81,7 @@ public class MotionTests
     {
         Play.Start("recorder");
         Play.Get<AccelTester>("AccelTester").numPoints = 500;
-        Play.Run("press AccelTester Run", "accel " + Play.Walk(600), "wait 12");
+        Play.Run("press AccelTester Run", "press AccelTester IncNumPoints", "accel " + Play.Walk(600), "wait 12");
         Assert.Equal(500, File.ReadAllLines("/storage/emulated/0/download/file.txt").Length);
         Assert.Equal("Written to /storage/emulated/0/download/file.txt 500 lines", Play.Get<Text>("LogLabel").text);
     }

@@ -20,6 +20,8 @@ public class RuleTests
         }
         Assert.True(outputs[0] > 0 && outputs[0] < 8);
         Assert.True(outputs[1] > outputs[0]);
+        Assert.Equal(8, outputs[9], 4);
+        Assert.Equal(0, new Smoother(4, 3).GetSmoothedValue());
         Assert.Equal(0, late[1]);
         for (int i = 2; i < 10; i++) Assert.Equal(outputs[i - 2], late[i]);
     }
@@ -37,6 +39,8 @@ public class RuleTests
             Assert.Equal(x.GetSmoothedValue(), s.GetSmoothedValue().x, 4);
             Assert.Equal(z.GetSmoothedValue(), s.GetSmoothedValue().z, 4);
         }
+        Assert.Equal(3.5f, s.GetSmoothedValue().x, 4);
+        Assert.Equal(Vector3.zero, new SmootherVector3(4, 2).GetSmoothedValue());
     }
 
     [Fact]
@@ -62,6 +66,10 @@ public class RuleTests
         Assert.Equal(new[] { 0, 0, 0, 1 }, new[] { Vector3.zero, new Vector3(0, 9, 0), new Vector3(0, 0, -9), new Vector3(0, -9, 0) }.Select(d.PutPoint).ToArray());
         Assert.Equal(new[] { 0, 0, -1 }, new[] { new Vector3(0, 9, 0), new Vector3(0, 0, 9), new Vector3(0, -9, 0) }.Select(d.PutPoint).ToArray());
         Assert.Equal(new[] { 0, 0, 0 }, new[] { new Vector3(0, -9, 0), new Vector3(0, 0, 9), new Vector3(0, 9, 0) }.Select(d.PutPoint).ToArray());
+        Assert.Equal(new[] { 0, 0 }, new[] { new Vector3(0, 9, 0), new Vector3(0, -9, 0) }.Select(d.PutPoint).ToArray());
+        // a full pattern of neither direction starts over, so the next forward step counts
+        StepDetector full = new StepDetector();
+        Assert.Equal(new[] { 0, 0, 0, 0, 1 }, new[] { new Vector3(0, 9, 9), new Vector3(0, 0, 9), new Vector3(0, 9, 0), new Vector3(0, 0, -9), new Vector3(0, -9, 0) }.Select(full.PutPoint).ToArray());
     }
 
     static int[] Steps(StepDetector2 d, params float[] forwardZ)
