@@ -69,7 +69,7 @@ public static class Scenes
         start.uiPokemons = Many("CreatureIcon", 3, ui.transform, true);
         start.menuGO = Ui<Image>("Collection", ui.transform, false).gameObject;
         start.pokemonsCards = Many("Card", 9, start.menuGO.transform, false);
-        start.asfcefjash34 = Ui<Image>("ResetPanel", ui.transform, false).gameObject;
+        start.resetGO = Ui<Image>("ResetPanel", ui.transform, false).gameObject;
         start.tabletScript = Ui<TabletScript>("Tablet", ui.transform);
 
         Init_Start tutorial = Make("Init_Start", Vector3.zero).AddComponent<Init_Start>();

@@ -196,9 +196,9 @@ public class AccelTester : MonoBehaviour {
     public void Stop() {
         // This is a fixed Android shared-storage path. Any earlier file there is replaced.
         var filePath = @"/storage/emulated/0/download/file.txt";
-        var array6str = new string[ind];
+        var lines = new string[ind];
         for (int i = 0; i < ind; i++) {
-            array6str[i] = "" + i + 
+            lines[i] = "" + i + 
                 " " + array1[i].x + " " + array1[i].y + " " + array1[i].z +
                 " " + array2[i].x + " " + array2[i].y + " " + array2[i].z +
                 " " + array3[i].x + " " + array3[i].y + " " + array3[i].z +
@@ -209,7 +209,7 @@ public class AccelTester : MonoBehaviour {
         if (File.Exists(filePath)) {
             File.Delete(filePath);
         }
-        File.WriteAllLines(filePath, array6str);
+        File.WriteAllLines(filePath, lines);
         lblLog.text = "Written to " + filePath + " " + ind + " lines";
         measure = false;
     }

@@ -8,12 +8,12 @@ public class PokeballScript : MonoBehaviour {
         // Every ball gets the same name.
         name = "Pokeball_1";
         _cameraTransform = GameObject.FindWithTag("MainCamera").GetComponent<Transform>();
-        var forwazdV = _cameraTransform.forward;
-        forwazdV.Normalize();
+        var forwardV = _cameraTransform.forward;
+        forwardV.Normalize();
         var rigid = GetComponent<Rigidbody>();
         rigid.isKinematic = false;
         // The force is applied once, at spawn, along the camera's forward direction.
-        rigid.AddForce(forwazdV * 800);
+        rigid.AddForce(forwardV * 800);
 	}
 
     void Update() {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TabletScript : MonoBehaviour 
 {
-	private const float NEED_RADIAN = 70;
+	private const float NEED_DEGREES = 70;
 
 	private bool _isOpening;
 	private bool _isClosing;
@@ -36,7 +36,7 @@ public class TabletScript : MonoBehaviour
 		}
 		else if (this._isClosing) 
 		{
-			if (this._rotatedPlus < NEED_RADIAN) 
+			if (this._rotatedPlus < NEED_DEGREES) 
 			{
 				this.transform.Rotate(Vector3.right, 1.5f, Space.Self);
 				this._rotatedPlus += 1.5f;
@@ -59,7 +59,7 @@ public class TabletScript : MonoBehaviour
 			return;
 		}
 
-		_rotatedMinus = NEED_RADIAN;
+		_rotatedMinus = NEED_DEGREES;
 		_isOpening = true;
 	}
 

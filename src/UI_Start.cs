@@ -17,10 +17,10 @@ public class UI_Start : MonoBehaviour
     public GameObject[] pokemonsCards;
     public GameObject buttonCollection;
     public GameObject buttonCloseCollection;
-    public GameObject asfcefjash34;
+    public GameObject resetGO;
     public GameObject menuGO;
     private int _selectedCardNumber = 0;
-    private int i;
+    private int radarOpenCount;
 
 
 
@@ -51,7 +51,7 @@ public class UI_Start : MonoBehaviour
     public void Action_Reset()
     {
         // Each call flips the object between shown and hidden.
-        this.asfcefjash34.SetActive(!this.asfcefjash34.activeSelf);
+        this.resetGO.SetActive(!this.resetGO.activeSelf);
     }
 
     public void Action_OpenTablet()
@@ -76,10 +76,10 @@ public class UI_Start : MonoBehaviour
 		this.buttonPokeball.SetActive(false);
 		this.buttonCollection.SetActive(false);
         // Counts radar opens from 0 to 9, then wraps back to 0.
-        i++;
-        if (i >= 10)
+        radarOpenCount++;
+        if (radarOpenCount >= 10)
         {
-            i = 0;
+            radarOpenCount = 0;
         }
         Invoke("_RessetAllowPress", 0.5f);
 		
