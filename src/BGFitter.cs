@@ -26,7 +26,7 @@ public class BGFitter : MonoBehaviour
             return;
         }
 
-        float camAspect = (float)Screen.width / (float)Screen.height;
+        float camAspect = (float)Screen.width / Screen.height;
         float imgAspect = back.transform.localScale.x / back.transform.localScale.y;
         float desieredSize = 1;
         // Chooses the size that fills the screen without showing edges: wider images fit their

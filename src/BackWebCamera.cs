@@ -21,22 +21,20 @@ public class BackWebCamera : MonoBehaviour
     /// </summary>
     void Resize()
     {
-        GameObject go = gameObject;
-
-        float d = go.transform.localPosition.z;
+        float d = transform.localPosition.z;
         float phi = cam.fieldOfView;
-        float S = (float) Screen.width / (float) Screen.height;
+        float S = (float) Screen.width / Screen.height;
         // The field of view is vertical, so the view height times the screen aspect is the width.
-        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi / 2) * 2 * d * S;
+        float width = Mathf.Tan(Mathf.Deg2Rad * phi / 2) * 2 * d * S;
 
-        Vector3 ls = go.transform.localScale;
+        Vector3 ls = transform.localScale;
 
         // K is the camera image's width over height; ls.y = width / K keeps the picture
         // undistorted.
-        float K = (float) _back.width / (float) _back.height;
+        float K = (float) _back.width / _back.height;
         ls.x = width;
         ls.y = width / K;
-        go.transform.localScale = ls;
+        transform.localScale = ls;
 
         Debug.Log(d + " " + phi + " " + width + " " + S + " " + (1 / K));
 

@@ -71,7 +71,6 @@ public class Enemy : Player
     {
       Vector3 dir = targetWeapon.transform.position - transform.position;
       dir.y = 0;
-      float dist = dir.magnitude;
       dir.Normalize();
       // Lerping toward the target direction turns the body gradually instead of snapping.
       transform.rotation = Quaternion.LookRotation(Vector3.Lerp(transform.forward, dir, 10 * Time.deltaTime), Vector3.up);

@@ -11,7 +11,7 @@ public class Resizer : MonoBehaviour
         float phi = cam.fieldOfView;
         // Visible width at distance d for a vertical field of view phi: 2·d·tan(phi/2) times the
         // screen aspect; e.g. d=10, phi=60 on a 1080 x 1920 screen gives about 6.5.
-        float width = Mathf.Tan((Mathf.PI / 180.0f) * phi/2) * 2 * d * Screen.width / Screen.height;
+        float width = Mathf.Tan(Mathf.Deg2Rad * phi/2) * 2 * d * Screen.width / Screen.height;
         Debug.Log(d + " " + phi + " " + width);
     }
     private void Update() 

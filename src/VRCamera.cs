@@ -63,7 +63,6 @@ public class VRCamera : MonoBehaviour
 
         Vector3 acc = Input.gyro.userAcceleration;
 
-        float AX = Mathf.Abs(10 * acc.x);
         float AY = Mathf.Abs(10 * acc.y);
         float AZ = Mathf.Abs(10 * acc.z);
 
