@@ -6,12 +6,7 @@ using UnityEngine;
 /// Object of this type are stored in an Asset file and can
 /// be edited in the UnityEditor using the Services->Unity Ads
 /// menu item.
-public class UnityAdsSettings :
-#if UNITY_EDITOR || UNITY_STANDALONE
-ScriptableObject
-#else
-ScriptableObject
-#endif
+public class UnityAdsSettings : ScriptableObject
 {
   /// Default iOS Game ID.
   public const string defaultIosGameId = "YOUR_IOS_GAME_ID";
