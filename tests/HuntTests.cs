@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The creature hunt (scene 0) and the loading scene (1), jobs 1 to 9 and Loading.</summary>
+/// <summary>The creature hunt (scene 0) and the loading scene (1).</summary>
 public class HuntTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The pedometer, VR and recorder scenes, jobs 10 to 12, fed by the gyro commands.</summary>
+/// <summary>The pedometer, VR and recorder scenes, fed by the gyro commands.</summary>
 public class MotionTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The shooter scene, jobs 14 to 23, and the rules of its zone, health and weapons.</summary>
+/// <summary>The shooter scene and the rules of its zone, health and weapons.</summary>
 public class RoyaleTests
 {
     static MySpawner Royale(int enemies, int weapons, string prefs = "")

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the motion jobs rest on: smoothing, maximum, peaks, the three step detectors,
+/// <summary>The rules the motion scenes rest on: smoothing, maximum, peaks, the three step detectors,
 /// and the PlayerPrefs helpers the tutorial flag goes through.</summary>
 public class RuleTests
 {
