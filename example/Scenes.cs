@@ -2,9 +2,11 @@
 // scene's objects and wires the scripts' public fields. Art is left out: images, sprites and
 // materials are blank.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class Scenes
@@ -143,7 +145,7 @@ public static class Scenes
         Health health = player.AddComponent<Health>();
         p.weapons = player.AddComponent<WeaponSystem>();
         player.AddComponent<SphereCollider>().radius = 1.5f;
-        p.onWin = new UnityEngine.Events.UnityEvent();
+        p.onWin = new UnityEvent();
         p.onWin.AddListener(() => Debug.Log("onWin"));
 
         Canvas canvas = Ui<Canvas>("Canvas", null);
@@ -158,15 +160,15 @@ public static class Scenes
         map.safetyAreaIcon = Ui<Image>("SafeAreaIcon", map.transform).RectOf();
         map.dangerCircle = zone;
         map.dangerCircleIcon = Ui<Image>("ZoneIcon", map.transform).RectOf();
-        map.onShowMap = new UnityEngine.Events.UnityEvent();
+        map.onShowMap = new UnityEvent();
         map.onShowMap.AddListener(() => Debug.Log("onShowMap"));
-        map.onHideMap = new UnityEngine.Events.UnityEvent();
+        map.onHideMap = new UnityEvent();
         map.onHideMap.AddListener(() => Debug.Log("onHideMap"));
 
         GameObject enemy = Host.Prefab(Make("Enemy", Vector3.zero, null, false));
         Enemy e = enemy.AddComponent<Enemy>();
         Health enemyHealth = enemy.AddComponent<Health>();
-        enemyHealth.onHit = new UnityEngine.Events.UnityEvent();
+        enemyHealth.onHit = new UnityEvent();
         enemyHealth.onHit.AddListener(e.OnHit);
         e.weapons = enemy.AddComponent<WeaponSystem>();
         e.anim = enemy.AddComponent<Animator>();
@@ -175,8 +177,8 @@ public static class Scenes
         GameObject rifle = Pickup("Rifle", 30, 8, 10), pistol = Pickup("Pistol", 12, 3, 20);
         MySpawner spawner = Make("MySpawner", Vector3.zero).AddComponent<MySpawner>();
         spawner.player = player;
-        spawner.enemiesPrefabs = new System.Collections.Generic.List<GameObject> { enemy };
-        spawner.weaponsPrefabs = new System.Collections.Generic.List<GameObject> { rifle, pistol };
+        spawner.enemiesPrefabs = new List<GameObject> { enemy };
+        spawner.weaponsPrefabs = new List<GameObject> { rifle, pistol };
 
         WeaponStore store = Make("WeaponStore", Vector3.zero).AddComponent<WeaponStore>();
         store.weapons = new[] { rifle, pistol }.Select(b => b.GetComponent<WeaponBlob>().weapon).ToList();
@@ -186,9 +188,9 @@ public static class Scenes
         ammo.bar = ammo.gameObject.AddComponent<Slider>();
         Blood blood = Ui<Blood>("Blood", canvas.transform);
         blood.blood = blood.gameObject.AddComponent<Image>();
-        health.onHit = new UnityEngine.Events.UnityEvent();
+        health.onHit = new UnityEvent();
         health.onHit.AddListener(blood.Hit);
-        health.onDie = new UnityEngine.Events.UnityEvent();
+        health.onDie = new UnityEvent();
         health.onDie.AddListener(p.Die);
 
         Make("Arrow", new Vector3(0, 20, 0)).AddComponent<Arrow>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -39,7 +40,7 @@ static class Play
 
     public static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
 
-    public static string SampleFile(int count, System.Func<float, string> line)
+    public static string SampleFile(int count, Func<float, string> line)
     {
         string file = Path.GetTempFileName();
         string[] lines = new string[count];
@@ -51,6 +52,6 @@ static class Play
     /// <summary>A walk: a vertical and a forward swing twice a second.</summary>
     public static string Walk(int count)
     {
-        return SampleFile(count, t => System.FormattableString.Invariant($"0 {0.2 * System.Math.Sin(4 * System.Math.PI * t)} {0.15 * System.Math.Cos(4 * System.Math.PI * t)}"));
+        return SampleFile(count, t => FormattableString.Invariant($"0 {0.2 * Math.Sin(4 * Math.PI * t)} {0.15 * Math.Cos(4 * Math.PI * t)}"));
     }
 }
