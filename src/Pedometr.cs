@@ -70,8 +70,8 @@ public class Pedometr : MonoBehaviour
 	void Update () 
 	{
         float oldYRot = toRotate.transform.rotation.eulerAngles.y;
-        Vector3 deltaRot = Input.gyro.attitude.eulerAngles;
-        toRotate.transform.rotation = Quaternion.Euler(-deltaRot.x, -deltaRot.y, deltaRot.z);
+        Vector3 attitude = Input.gyro.attitude.eulerAngles;
+        toRotate.transform.rotation = Quaternion.Euler(-attitude.x, -attitude.y, attitude.z);
         toRotate.transform.Rotate(90, 0, 0, Space.World);
 
         Vector3 euler = toRotate.transform.rotation.eulerAngles;
